@@ -22,6 +22,7 @@ namespace UnityEngine
         static (string name, Action build)[] scenes;
         internal static double time;
         internal static int? pendingScene;
+        static Button clicked;
 
         public static string SceneName { get; private set; }
         public static bool HasQuit { get; internal set; }
@@ -33,6 +34,7 @@ namespace UnityEngine
         {
             scenes = buildOrder;
             HasQuit = false;
+            pendingScene = null;
             Time.timeScale = 1;
             Input.down.Clear();
             Input.axes.Clear();
@@ -62,9 +64,14 @@ namespace UnityEngine
         public static void Hold(string axis, float value) => Input.axes[axis] = value;
 
         /// <summary>
-        /// One frame of the given unscaled length.
+        /// A mouse click on a UI button, run in the next frame after the scripts' Update.
         /// </summary>
-        public static void Step(float seconds = 0.02f)
+        public static void Click(Button button) => clicked = button;
+
+        /// <summary>
+        /// One frame of the given unscaled length; true when it ended by loading a scene.
+        /// </summary>
+        public static bool Step(float seconds = 0.02f)
         {
             Time.deltaTime = seconds * Time.timeScale;
             time += Time.deltaTime;
@@ -88,6 +95,8 @@ namespace UnityEngine
                     Send(behaviour, "Update");
                 }
             }
+            clicked?.onClick();
+            clicked = null;
             foreach (var due in Invokes.Where(i => i.at <= time).ToList())
             {
                 Invokes.Remove(due);
@@ -108,12 +117,14 @@ namespace UnityEngine
                 destroys.Remove(due);
                 Kill(due.obj);
             }
+            Input.down.Clear();
             if (pendingScene is int index)
             {
                 pendingScene = null;
                 Load(index);
+                return true;
             }
-            Input.down.Clear();
+            return false;
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()

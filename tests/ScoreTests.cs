@@ -1,31 +1,19 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Start;
 
 // The engine stand-in is one static player, so the tests take turns.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class ScoreTests
 {
-    static Text ScoreText(string name)
-    {
-        var text = new GameObject(name).AddComponent<Text>();
-        text.gameObject.AddComponent<Animator>();
-        return text;
-    }
-
     [Fact]
     public void PointsReachBothScoreTextsAndTheLeaderWins()
     {
-        Text player1 = null, player2 = null;
-        UnityPlayer.Boot(0, ("Score", () =>
-        {
-            new GameObject("Score Manager").AddComponent<ScoreManager>();
-            player1 = ScoreText("Player 1 Score");
-            player2 = ScoreText("Player 2 Score");
-            new GameObject("Score UI").AddComponent<ScoreUI>().Set("textPlayer1", player1).Set("textPlayer2", player2);
-        }));
-        UnityPlayer.Step();
+        Program.Boot(2);
+        var player1 = Find<Text>("Player 1 Score");
+        var player2 = Find<Text>("Player 2 Score");
         Assert.Equal(WinnerInfo.draw, ScoreManager.Instance.GetWinnerInfo());
 
         ScoreManager.Instance.IncreaseScore(1, 2);
