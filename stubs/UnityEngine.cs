@@ -52,8 +52,6 @@ namespace UnityEngine
             UnityPlayer.Scene.Add(this);
         }
 
-        public static GameObject Find(string name) => UnityPlayer.Scene.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-
         public T AddComponent<T>() where T : Component, new()
         {
             var component = new T { gameObject = this };

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -14,5 +15,10 @@ static class Start
         }
     }
 
-    public static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+    /// <summary>
+    /// The active scene object of that name, or null.
+    /// </summary>
+    public static GameObject Find(string name) => UnityPlayer.Scene.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
+    public static T Find<T>(string name) where T : Component => Find(name).GetComponent<T>();
 }
