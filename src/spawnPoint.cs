@@ -11,7 +11,7 @@ public class spawnPoint : MonoBehaviour
 
     public void SpawnPickable()
     {
-        Instantiate(pickablePrefab, transform.position, Quaternion.identity);
+        Instantiate(pickablePrefab, transform.position, Quaternion.identity, transform.parent);
     }
 
 }

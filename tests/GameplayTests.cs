@@ -175,4 +175,20 @@ public class GameplayTests
         Type("press X1");
         Assert.Equal("Main Menu", UnityPlayer.SceneName);
     }
+
+    [Fact]
+    public void MomSpawnsAPickupOnlyWhereNoneIsLeft()
+    {
+        Program.Boot(2);
+        var kitchen = Find<Room>("Kitchen");
+        Find<MomController>("Mom").Set("rooms", new List<Room> { kitchen });
+        int Pickups() => kitchen.transform.Cast<Transform>().Count(child => child.CompareTag("pickableItem"));
+        Type("wait 4.1");
+        Assert.Equal(1, Pickups());
+        Assert.Equal(3, Object.FindObjectsOfType<PickableItemController>().Length);
+        Type("hold Horizontal1 -1", "wait 0.3", "hold Horizontal1 0", "press X1");
+        Assert.Equal(0, Pickups());
+        Type("wait 1.7");
+        Assert.Equal(1, Pickups());
+    }
 }
