@@ -37,8 +37,6 @@ public class DoorController : MonoBehaviour
             // Random.Range with int bounds excludes the upper one, so this is a valid index.
             var randomIndex = Random.Range(0, rooms.Length);
             var randomRoom = rooms[randomIndex];
-            // Nothing here assigns lastVisitedRoom, so this branch stays inactive unless something
-            // sets it elsewhere.
             if(lastVisitedRoom != null)
             {
                 if (randomRoom == lastVisitedRoom)
@@ -48,6 +46,7 @@ public class DoorController : MonoBehaviour
                     randomRoom = rooms[(randomIndex + 1) % rooms.Length];
                 }
             }
+            lastVisitedRoom = randomRoom;
             // The random pick overwrites the serialized target, so later reads of
             // TeleportDoorTarget see the last room chosen.
             teleportDoorTarget = randomRoom.Door;

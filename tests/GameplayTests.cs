@@ -191,4 +191,19 @@ public class GameplayTests
         Type("wait 1.7");
         Assert.Equal(1, Pickups());
     }
+
+    [Fact]
+    public void RandomDoorNeverLandsInTheSameRoomTwiceInARow()
+    {
+        Program.Boot(2);
+        var door = Find("Random Door").transform;
+        Room last = null;
+        for (int ride = 0; ride < 20; ride++)
+        {
+            Player(2).transform.position = door.position;
+            Type("wait 0.02", "press A2");
+            Assert.NotEqual(last, Player(2).LastVisitedRoom);
+            last = Player(2).LastVisitedRoom;
+        }
+    }
 }
