@@ -36,6 +36,12 @@ public class PlayerController : MonoBehaviour
 
     bool isStunned;
 
+    // Physics steps run none or several times a frame, so the frame's button presses are read once,
+    // kept until a step takes them, and OnTriggerStay2D sees each press in one step only.
+    HashSet<string> pressedButtons = new HashSet<string>();
+    HashSet<string> stepButtons = new HashSet<string>();
+    int pressesReadFrame = -1;
+
     void Start()
     {
         // Undoes the pause left by the game-over screen.
@@ -59,6 +65,8 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
+
+        ReadPresses();
 
         // The marker being off ends any smash in progress, so hiding the marker is the way to stop
         // interaction.
@@ -100,6 +108,29 @@ public class PlayerController : MonoBehaviour
             }
         
 
+    }
+
+    void ReadPresses()
+    {
+        if (pressesReadFrame == Time.frameCount)
+        {
+            return;
+        }
+        pressesReadFrame = Time.frameCount;
+        foreach (var button in new[] { "A", "B", "X", "Y" })
+        {
+            if (Input.GetButtonDown(button + Giocatore))
+            {
+                pressedButtons.Add(button);
+            }
+        }
+    }
+
+    void FixedUpdate()
+    {
+        ReadPresses();
+        stepButtons = pressedButtons;
+        pressedButtons = new HashSet<string>();
     }
 
     /// <summary>
@@ -183,8 +214,7 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs every physics step while overlapping, so GetButtonDown can be missed or hit twice
-    /// across steps.
+    /// Runs every physics step while overlapping; presses come from the step's buttons.
     /// </summary>
     void OnTriggerStay2D(Collider2D collision)
     {
@@ -195,7 +225,7 @@ public class PlayerController : MonoBehaviour
         }
         if (collision.CompareTag("Door"))
         {
-            if (Input.GetButtonDown("A" + Giocatore))
+            if (stepButtons.Contains("A"))
             {
 
                 Debug.Log(Giocatore);
@@ -211,7 +241,7 @@ public class PlayerController : MonoBehaviour
         }
 
         if (collision.CompareTag("pickableItem")){
-            if (Input.GetButtonDown("X" + Giocatore)){
+            if (stepButtons.Contains("X")){
                 pickUp.SetActive(false);
                 ItemColl = collision.GetComponent<PickableItemController>().item;
                 // Setting the item a moment later keeps this X press from also using it in
@@ -254,8 +284,7 @@ public class PlayerController : MonoBehaviour
                     Invoke("stopVibration", 0.2f);
                 }
 
-                // Input name combines the required button with the player number, e.g. "B2".
-                if (Input.GetButtonDown(item.buttonToSmash +Giocatore)){
+                if (stepButtons.Contains(item.buttonToSmash)){
                    
                     item.Hit(1, Giocatore);
                     GetComponent<AudioSource>().Play();

@@ -189,6 +189,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
+        public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1;
     }
 

@@ -13,6 +13,7 @@ namespace UnityEngine
     public static class UnityPlayer
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        const float FixedStep = 0.02f;
 
         internal static readonly List<GameObject> Scene = new List<GameObject>();
         internal static readonly List<(MonoBehaviour owner, string method, double at)> Invokes = new List<(MonoBehaviour, string, double)>();
@@ -21,6 +22,7 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static (string name, Action build)[] scenes;
         internal static double time;
+        static float physicsDue;
         internal static int? pendingScene;
         static Button clicked;
 
@@ -54,6 +56,7 @@ namespace UnityEngine
             Coroutines.Clear();
             destroys.Clear();
             contacts.Clear();
+            physicsDue = 0;
             Button.selected = null;
             SceneName = scenes[index].name;
             scenes[index].build();
@@ -69,12 +72,14 @@ namespace UnityEngine
         public static void Click(Button button) => clicked = button;
 
         /// <summary>
-        /// One frame of the given unscaled length; true when it ended by loading a scene.
+        /// One frame of the given unscaled length; true when it ended by loading a scene. Physics runs
+        /// in fixed steps of game time, none or several in a frame, as its time comes due.
         /// </summary>
         public static bool Step(float seconds = 0.02f)
         {
             Time.deltaTime = seconds * Time.timeScale;
             time += Time.deltaTime;
+            Time.frameCount++;
             List<MonoBehaviour> fresh;
             while ((fresh = Behaviours().Where(b => !b.started).ToList()).Count > 0)
             {
@@ -84,7 +89,7 @@ namespace UnityEngine
                     Send(behaviour, "Start");
                 }
             }
-            if (Time.timeScale > 0)
+            for (physicsDue += Time.deltaTime; physicsDue >= FixedStep; physicsDue -= FixedStep)
             {
                 Physics();
             }
@@ -132,10 +137,14 @@ namespace UnityEngine
 
         static void Physics()
         {
+            foreach (var behaviour in Behaviours().Where(b => b.started).ToList())
+            {
+                Send(behaviour, "FixedUpdate");
+            }
             var live = Scene.Where(g => g.activeInHierarchy).ToList();
             foreach (var body in live.SelectMany(g => g.components.OfType<Rigidbody2D>()))
             {
-                body.transform.position += body.velocity * Time.deltaTime;
+                body.transform.position += body.velocity * FixedStep;
             }
             var colliders = live.SelectMany(g => g.components.OfType<Collider2D>()).ToList();
             var touching = new HashSet<(Collider2D, Collider2D)>();

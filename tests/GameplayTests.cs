@@ -49,6 +49,17 @@ public class GameplayTests
         Type("press B1", "press B1", "press B1", "press B1");
         Assert.InRange(meter.GetFloat("_Level"), 0.5f, 0.7f);
 
+        // A press hits once, in a frame with two physics steps as in frames with none.
+        int Hits() => UnityPlayer.Scene.Count(g => g.name == "Hit Effect");
+        UnityPlayer.Press("B1");
+        UnityPlayer.Step(0.04f);
+        UnityPlayer.Step(0.04f);
+        Assert.Equal(5, Hits());
+        UnityPlayer.Press("B1");
+        UnityPlayer.Step(0.01f);
+        UnityPlayer.Step(0.01f);
+        Assert.Equal(6, Hits());
+
         SmashFridge();
         Assert.False(fridge);
         Assert.Equal(Find<Room>("Kitchen").transform, Find("Broken Fridge").transform.parent);
