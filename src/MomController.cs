@@ -155,7 +155,11 @@ public class MomController : MonoBehaviour
     {
         GetComponent<Animator>().runtimeAnimatorController = angry;
 
-        // Overlapping calls each start a coroutine, and the first to finish resets the look early.
+        // A call while still angry stops the earlier coroutine, so the look lasts from the latest.
+        if (angryCoroutine != null)
+        {
+            StopCoroutine(angryCoroutine);
+        }
         angryCoroutine = StartCoroutine(GetAngryForSeconds());
 
     }

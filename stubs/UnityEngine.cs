@@ -97,6 +97,8 @@ namespace UnityEngine
             }
             return coroutine;
         }
+
+        public void StopCoroutine(Coroutine routine) => UnityPlayer.Coroutines.Remove(routine);
     }
 
     public class Coroutine
