@@ -127,7 +127,7 @@ public class MomController : MonoBehaviour
     }
 
     /// <summary>
-    /// While the mom stays in a room, anyone caught smashing there is punished every frame.
+    /// While the mom stays in a room, she checks every frame for anyone smashing there and punishes them.
     /// </summary>
     void Update()
     {
@@ -138,7 +138,7 @@ public class MomController : MonoBehaviour
 
         foreach (var player in FindObjectsOfType<PlayerController>().Where(x => x.LastVisitedRoom == lastVisitedRoom).ToArray())
         {
-            // isInteracting may stay true for several frames, so GetAngry and the stun can repeat.
+            // The stun ends the smash, so each catch is punished once.
             if (player.isInteracting)
             {
                 GetAngry();

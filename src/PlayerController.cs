@@ -35,6 +35,7 @@ public class PlayerController : MonoBehaviour
     public int Direction => (int)Mathf.Sign(visual.transform.localScale.x);
 
     bool isStunned;
+    Coroutine stunCoroutine;
 
     // Physics steps run none or several times a frame, so the frame's button presses are read once,
     // kept until a step takes them, and OnTriggerStay2D sees each press in one step only.
@@ -142,13 +143,18 @@ public class PlayerController : MonoBehaviour
         Invoke("stopVibration", 1);
 
         visual.GetComponent<Animator>().runtimeAnimatorController = stunn;
-        StartCoroutine(DoStunForSeconds(duration));
+        if (stunCoroutine != null)
+        {
+            StopCoroutine(stunCoroutine);
+        }
+        stunCoroutine = StartCoroutine(DoStunForSeconds(duration));
         interactionMarker.GetComponent<Animator>().runtimeAnimatorController = smash;
         interactionMarker.SetActive(false);
+        isInteracting = false;
     }
 
     /// <summary>
-    /// A second stun before this ends gets cleared early by the first coroutine.
+    /// A second stun before this ends stops this one, so the stun lasts from the latest.
     /// </summary>
     IEnumerator DoStunForSeconds(float duration)
     {
