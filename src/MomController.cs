@@ -70,7 +70,7 @@ public class MomController : MonoBehaviour
             var guysInRoom = FindObjectsOfType<PlayerController>().Where(x => x.LastVisitedRoom == randomRoom).ToArray();
 
             var brokenFound = false;
-            var interactibleFound = false;
+            var pickableItemFound = false;
             var spawnFound = false;
             // Only direct children of the room are scanned, so broken pieces must stay parented to
             // it.
@@ -90,14 +90,14 @@ public class MomController : MonoBehaviour
                 }
                 if (child.CompareTag("pickableItem"))
                 {
-                    interactibleFound = true;
+                    pickableItemFound = true;
                 }
 
 
 
             }
             // A new pickup spawns only when the room has a spawn point and no pickup left.
-            if(spawnFound && !interactibleFound)
+            if(spawnFound && !pickableItemFound)
             {
                 Destroy(Instantiate(repairPrefab, randomRoom.GetComponentInChildren<spawnPoint>().transform.position, Quaternion.identity), 3);
                 randomRoom.GetComponentInChildren<spawnPoint>().SpawnPickable();
