@@ -260,7 +260,7 @@ public class PlayerController : MonoBehaviour
         }
 
         // Null for anything that is not breakable furniture; used only under the Interactible tag.
-        var item = collision.GetComponent<BreakableObject>();
+        var breakableObject = collision.GetComponent<BreakableObject>();
 
         if (isInteracting)
         {
@@ -268,31 +268,31 @@ public class PlayerController : MonoBehaviour
 
             if (collision.CompareTag("Interactible"))
             {
-                if(item.buttonToSmash == "A")
+                if(breakableObject.buttonToSmash == "A")
                 {
                     interactionMarker.GetComponent<Animator>().runtimeAnimatorController = buttonA;
                 }
-                if (item.buttonToSmash == "B")
+                if (breakableObject.buttonToSmash == "B")
                 {
                     interactionMarker.GetComponent<Animator>().runtimeAnimatorController = buttonB;
                 }
-                if (item.buttonToSmash == "Y")
+                if (breakableObject.buttonToSmash == "Y")
                 {
                     interactionMarker.GetComponent<Animator>().runtimeAnimatorController = buttonY;
                 }
-                if (item.buttonToSmash == "X")
+                if (breakableObject.buttonToSmash == "X")
                 {
                     interactionMarker.GetComponent<Animator>().runtimeAnimatorController = buttonX;
                 }
 
                 // Stops rumble once the meter has nearly drained.
-                if(item.actualBreak < 0.1){
+                if(breakableObject.actualBreak < 0.1){
                     Invoke("stopVibration", 0.2f);
                 }
 
-                if (stepButtons.Contains(item.buttonToSmash)){
+                if (stepButtons.Contains(breakableObject.buttonToSmash)){
                    
-                    item.Hit(1, Giocatore);
+                    breakableObject.Hit(1, Giocatore);
                     GetComponent<AudioSource>().Play();
                     startVibration(0.5f);
                     Destroy(Instantiate(particlePrefab, transform.position, Quaternion.identity), 3);
@@ -302,10 +302,10 @@ public class PlayerController : MonoBehaviour
                
                     // Breaks when the shader level is at or below 0.16, about 84% of totalBreak;
                     // the value from the last Update is used.
-                    if (item.bar.GetComponent<SpriteRenderer>().material.GetFloat("_Level") <= 0.16 && !item.IsBroken)
+                    if (breakableObject.bar.GetComponent<SpriteRenderer>().material.GetFloat("_Level") <= 0.16 && !breakableObject.IsBroken)
                     {
                         Invoke("stopVibration", 0.2f);
-                        item.Break();
+                        breakableObject.Break();
                         interactionMarker.GetComponent<Animator>().runtimeAnimatorController = smash;
                         interactionMarker.SetActive(false);
                     }
